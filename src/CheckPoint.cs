@@ -44,7 +44,7 @@ public class CheckPoint : MonoBehaviour {
 		// Both values are set after a 0.3 second delay, so the bars start filling only then; until
 		// then the targets are zero.
 		fillAmountCheckpoint = GameManager.instance.CheckPointPercent () / 100f;
-		fillAmountDone = GameManager.instance.GetScore () / 100f;
+		fillAmountDone = GameManager.instance.GetScore ();
 	}
 
 	void Update () {

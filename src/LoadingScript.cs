@@ -30,6 +30,7 @@ public class LoadingScript : MonoBehaviour
             {
                 GameObject.Find("SceneFader").GetComponent<SceneFader>().FadeTo("Level1");
                 AnalysticHelper.Level(1, GameAction.Play, 0);
+                enabled = false;
             }
             else { 
                 Destroy(gameObject);

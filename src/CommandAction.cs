@@ -1,0 +1,6 @@
+public enum CommandAction
+{
+    Jump,
+    DoubleJump,
+    Hold
+}

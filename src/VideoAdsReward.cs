@@ -1,0 +1,7 @@
+public enum VideoAdsReward
+{
+    Normal,
+    Plus10Lives,
+    UnlockAvatar,
+    ReplayCheckPoint
+}

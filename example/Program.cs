@@ -27,7 +27,7 @@ public static class Game
         }
     }
 
-    // Registers the scenes loaded by name and builds the first one.
+    // Registers the scenes loaded by name, builds the first one and runs its first frame.
     public static void Start()
     {
         Engine.Reset();
@@ -36,6 +36,7 @@ public static class Game
         SceneManager.scenes.Add(("Level1", Level1));
         SceneManager.scenes.Add(("Pay", () => new GameObject("Pay").AddComponent<Pay>()));
         Home();
+        Engine.Frame();
     }
 
     static void Home()
@@ -49,7 +50,8 @@ public static class Game
         sound.gameButton = new AudioClip { name = "button" };
         sound.ding = new AudioClip { name = "ding" };
         sound.star = new AudioClip { name = "star" };
-        new GameObject("AdsManager").AddComponent<AdsManager>();
+        // On Configuration's object, so it is kept across scenes and a level's own AdsManager does not replace it.
+        config.gameObject.AddComponent<AdsManager>();
         GameObject fader = new GameObject("SceneFader", typeof(Image));
         fader.AddComponent<SceneFader>().image = fader.GetComponent<Image>();
 
@@ -62,10 +64,10 @@ public static class Game
         homeManager.scrollAvatarManager.activatedText = Child<Text>(homeManager.scrollAvatarManager.gameObject, "Activated");
         Helper.InstantiateLifeBar(home);
 
-        GameObject store = new GameObject("LiveStore", typeof(PopupController), typeof(InAppPurchaser));
+        GameObject store = new GameObject("LiveStore", typeof(PopupController));
         LiveStore liveStore = store.AddComponent<LiveStore>();
         liveStore.pc = store.GetComponent<PopupController>();
-        liveStore.iap = store.GetComponent<InAppPurchaser>();
+        liveStore.iap = Child<InAppPurchaser>(store, "InAppPurchaser");
         Thing("Main Camera", "MainCamera", 0, typeof(Camera));
 
         GameObject loading = new GameObject("Loading");

@@ -35,7 +35,6 @@ public class HomeTests : TestGame
         Configuration.instance.SetSound(false);
         Configuration.instance.SetMusic(false);
         Game.Start();
-        Engine.Frame();
         Assert.False(Configuration.instance.SoundIsOn());
         Assert.False(Configuration.instance.MusicIsOn());
 

@@ -20,7 +20,10 @@ public class StoreTests : TestGame
     static int InterstitialsIn(int deaths)
     {
         for (int i = 0; i < deaths; i++)
-            AdsManager.instance.RequestInterstitialVideo();
+        {
+            Level();
+            HitTrap();
+        }
         Engine.Frame();
         return Analytics.events.Count(e => e.name == "Video_Play");
     }

@@ -20,7 +20,6 @@ public abstract class TestGame
         Advertisement.nextResult = ShowResult.Finished;
         System.Console.SetOut(output);
         Game.Start();
-        Engine.Frame();
     }
 
     protected static PlayerController Player => PlayerController.instance;

@@ -45,12 +45,12 @@ public static class Game
         config.playingLevel = 1;
         config.recoveryCostPerLife = 300;
         new GameObject("CoreData").AddComponent<CoreData>();
-        SoundManager sound = new GameObject("SoundManager", typeof(AudioSource)).AddComponent<SoundManager>();
-        sound.audioSource = sound.GetComponent<AudioSource>();
+        // On Configuration's object, so they are kept across scenes; a level's own AdsManager does not replace it.
+        SoundManager sound = config.gameObject.AddComponent<SoundManager>();
+        sound.audioSource = config.gameObject.AddComponent<AudioSource>();
         sound.gameButton = new AudioClip { name = "button" };
         sound.ding = new AudioClip { name = "ding" };
         sound.star = new AudioClip { name = "star" };
-        // On Configuration's object, so it is kept across scenes and a level's own AdsManager does not replace it.
         config.gameObject.AddComponent<AdsManager>();
         GameObject fader = new GameObject("SceneFader", typeof(Image));
         fader.AddComponent<SceneFader>().image = fader.GetComponent<Image>();

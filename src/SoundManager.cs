@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Persistent singleton that plays the game's sounds while sound is on.
+/// Plays the game's sounds while sound is on.
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
@@ -18,11 +18,6 @@ public class SoundManager : MonoBehaviour
         {
             instance = this;
         }
-        else
-        {
-            Destroy(gameObject);
-        }
-        DontDestroyOnLoad(gameObject);
     }
 
     public void PlayGameButton()

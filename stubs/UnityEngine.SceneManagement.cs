@@ -12,9 +12,10 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string name)
         {
+            Action build = scenes.First(s => s.name == name).build;
             foreach (GameObject o in Engine.objects.Where(o => o.transform.parent == null && !o.kept).ToList())
                 Engine.DestroyNow(o);
-            scenes.First(s => s.name == name).build();
+            build();
         }
 
         public static AsyncOperation LoadSceneAsync(int index)

@@ -285,13 +285,10 @@ namespace UnityEngine
                 DestroyNow(o);
         }
 
-        public static void Run(float seconds, Action afterFrame = null)
+        public static void Run(float seconds)
         {
             for (int i = (int)Math.Round(seconds / Time.deltaTime); i > 0; i--)
-            {
                 Frame();
-                afterFrame?.Invoke();
-            }
         }
 
         internal static void DestroyNow(Object o)

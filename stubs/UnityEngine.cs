@@ -313,6 +313,7 @@ namespace UnityEngine
             objects.ToList().ForEach(DestroyNow);
             routines.Clear();
             nextFrame.Clear();
+            fixedTime = 0;
         }
     }
 }

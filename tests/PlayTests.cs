@@ -12,11 +12,13 @@ public class PlayTests : TestGame
         Tap();
         int frames = 2;
         float height = 0;
-        for (; Player.transform.position.y > 0; frames++)
+        do
         {
-            height = System.Math.Max(height, Player.transform.position.y);
             Engine.Frame();
+            frames++;
+            height = System.Math.Max(height, Player.transform.position.y);
         }
+        while (Player.transform.position.y > 0);
         return (frames * Time.deltaTime, height);
     }
 

@@ -4,9 +4,6 @@ using UnityEngine;
 /// The trigger handler has no body, so 2D trigger contacts do nothing.
 /// </summary>
 public class BGCollectorScript : MonoBehaviour {
-    public BGCollectorScript()
-    {
-    }
     void OnTriggerEnter2D(Collider2D collision)
     {
 

@@ -16,9 +16,6 @@ public class BackgroundMove : MonoBehaviour
     float screenWorldWith;
     float bg1Width;
     float bg2Width;
-    public BackgroundMove()
-    {
-    }
 
     void Start() {
         float widthInPixel = Screen.width;

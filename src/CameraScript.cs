@@ -7,9 +7,6 @@ public class CameraScript : MonoBehaviour
     Vector3 m_originPosition;
     Quaternion m_originRotation;
     bool shaked;
-    public CameraScript()
-    {
-    }
 
     void Start() {
         shaked = false;

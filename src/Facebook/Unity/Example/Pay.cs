@@ -9,10 +9,6 @@ namespace Facebook.Unity.Example
     {
         string payProduct = string.Empty;
 
-        public Pay()
-        {
-        }
-        
         protected override void GetGui()
         {
             this.LabelAndTextField(

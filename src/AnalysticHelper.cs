@@ -9,9 +9,7 @@ public class AnalysticHelper
     /// </summary>
     public static void Level(int level, string type, int stars = 0)
     {
-        Dictionary<string, object> param;
-        
-        param = new Dictionary<string, object>() {
+        Dictionary<string, object> param = new Dictionary<string, object>() {
                     { type, 1 },
                 };
 

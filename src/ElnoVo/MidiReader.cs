@@ -14,27 +14,26 @@ namespace ElnoVo
         public static List<MusicNote> Read(int level)
         {
             List<MusicNote> notes = new List<MusicNote>();
-            notes = new List<MusicNote>();
 
-            MidiSharp.MidiSequence input;
+            MidiSequence input;
             {
                 var textAssets = Configuration.instance.LoadingMidi();
                 using (Stream stream = new MemoryStream(textAssets.bytes))
                 {
-                    input = MidiSharp.MidiSequence.Open(stream);
+                    input = MidiSequence.Open(stream);
                 }
 
             }
 
             // Only the first tempo event in track 0 is used; later tempo changes are ignored.
-            MidiSharp.Events.Meta.TempoMetaMidiEvent tempoEvent = null;
+            TempoMetaMidiEvent tempoEvent = null;
             var tempoTrack = input.Tracks[0].Events;
             for (int i = 0; i < tempoTrack.Count; i++)
             {
                 MidiEvent me = tempoTrack[i];
                 if (me.GetType().ToString() == "MidiSharp.Events.Meta.TempoMetaMidiEvent")
                 {
-                    tempoEvent = me as MidiSharp.Events.Meta.TempoMetaMidiEvent;
+                    tempoEvent = me as TempoMetaMidiEvent;
                     break;
                 }
             }
@@ -60,8 +59,7 @@ namespace ElnoVo
 
                 Console.WriteLine(me.DeltaTime * rate);
                 NoteVoiceMidiEvent note = me as NoteVoiceMidiEvent;
-                MusicNote mn;
-                mn = new MusicNote();
+                MusicNote mn = new MusicNote();
                 if (me.GetType().ToString() == "MidiSharp.Events.Voice.Note.OnNoteVoiceMidiEvent")
                 {
                     mn.time = me.DeltaTime * rate;

@@ -57,24 +57,24 @@ public static class Game
 
         GameObject home = new GameObject("Home");
         HomeManager homeManager = home.AddComponent<HomeManager>();
-        homeManager.mainCanvas = Child<Transform>(home, "MainCanvas").gameObject;
+        homeManager.mainCanvas = Helper.Child<Transform>(home, "MainCanvas").gameObject;
         homeManager.mainCanvas.SetActive(false);
-        homeManager.scrollAvatarManager = Child<ScrollAvatarManager>(homeManager.mainCanvas, "AvatarPanel");
-        homeManager.scrollAvatarManager.avatarImage = Child<Image>(homeManager.scrollAvatarManager.gameObject, "Avatar");
-        homeManager.scrollAvatarManager.activatedText = Child<Text>(homeManager.scrollAvatarManager.gameObject, "Activated");
+        homeManager.scrollAvatarManager = Helper.Child<ScrollAvatarManager>(homeManager.mainCanvas, "AvatarPanel");
+        homeManager.scrollAvatarManager.avatarImage = Helper.Child<Image>(homeManager.scrollAvatarManager.gameObject, "Avatar");
+        homeManager.scrollAvatarManager.activatedText = Helper.Child<Text>(homeManager.scrollAvatarManager.gameObject, "Activated");
         Helper.InstantiateLifeBar(home);
 
         GameObject store = new GameObject("LiveStore", typeof(PopupController));
         LiveStore liveStore = store.AddComponent<LiveStore>();
         liveStore.pc = store.GetComponent<PopupController>();
-        liveStore.iap = Child<InAppPurchaser>(store, "InAppPurchaser");
+        liveStore.iap = Helper.Child<InAppPurchaser>(store, "InAppPurchaser");
         Thing("Main Camera", "MainCamera", 0, typeof(Camera));
 
         GameObject loading = new GameObject("Loading");
         LoadingScript loadingScript = loading.AddComponent<LoadingScript>();
         loadingScript.loadingTime = 2f;
-        loadingScript.loadingBar = Child<Image>(loading, "LoadingBar");
-        loadingScript.percent = Child<Text>(loading, "Percent");
+        loadingScript.loadingBar = Helper.Child<Image>(loading, "LoadingBar");
+        loadingScript.percent = Helper.Child<Text>(loading, "Percent");
     }
 
     static void Level1()
@@ -130,13 +130,6 @@ public static class Game
         GameObject tile = Thing("Tile", "Untagged", x, typeof(SpriteRenderer));
         tile.GetComponent<SpriteRenderer>().sprite = new Sprite { name = "background", bounds = new Bounds { size = new Vector3(20f, 10f) } };
         return tile;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        T component = new GameObject(name, typeof(T)).GetComponent<T>();
-        component.transform.SetParent(parent.transform);
-        return component;
     }
 
     public static void Command(string line)

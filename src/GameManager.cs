@@ -129,14 +129,14 @@ public class GameManager : MonoBehaviour
     public void GameCompleted()
     {
         GameObject popup = new GameObject("GameCompleted");
-        Transform stars = Child<Transform>(popup, "Stars");
+        Transform stars = Helper.Child<Transform>(popup, "Stars");
         for (int i = 1; i <= 3; i++)
         {
-            GameObject star = Child<Image>(stars.gameObject, "active" + i).gameObject;
-            Child<Transform>(star, "StarExplo").gameObject.SetActive(false);
+            GameObject star = Helper.Child<Image>(stars.gameObject, "active" + i).gameObject;
+            Helper.Child<Transform>(star, "StarExplo").gameObject.SetActive(false);
             star.SetActive(false);
         }
-        Text subtitle = Child<Text>(popup, "SubTitle");
+        Text subtitle = Helper.Child<Text>(popup, "SubTitle");
         subtitle.text = "LEVEL COMPLETED";
         subtitle.gameObject.SetActive(false);
         popup.AddComponent<GameCompleted>();
@@ -155,20 +155,13 @@ public class GameManager : MonoBehaviour
         GameObject popup = new GameObject("CheckPoint");
         CheckPoint checkPoint = popup.AddComponent<CheckPoint>();
         checkPoint.pc = popup.AddComponent<PopupController>();
-        checkPoint.checkpointBar = Child<Image>(popup, "CheckpointBar");
-        checkPoint.doneBar = Child<Image>(popup, "DoneBar");
-        checkPoint.rectTrans = Child<RectTransform>(popup, "Marker");
-        Child<Text>(popup, "ButtonYes").text = "Yes";
-        Child<Text>(popup, "ButtonNo").text = "No";
-        Text video = Child<Text>(popup, "ButtonVideo");
+        checkPoint.checkpointBar = Helper.Child<Image>(popup, "CheckpointBar");
+        checkPoint.doneBar = Helper.Child<Image>(popup, "DoneBar");
+        checkPoint.rectTrans = Helper.Child<RectTransform>(popup, "Marker");
+        Helper.Child<Text>(popup, "ButtonYes").text = "Yes";
+        Helper.Child<Text>(popup, "ButtonNo").text = "No";
+        Text video = Helper.Child<Text>(popup, "ButtonVideo");
         video.text = "Watch a video to continue";
         video.gameObject.SetActive(false);
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        T component = new GameObject(name, typeof(T)).GetComponent<T>();
-        component.transform.SetParent(parent.transform);
-        return component;
     }
 }

@@ -45,7 +45,7 @@ public static class Helper
         lifeBar.AddComponent<Life>().lifeText = Child<Text>(lifeBar, "LifeText");
     }
 
-    static T Child<T>(GameObject parent, string name) where T : Component
+    public static T Child<T>(GameObject parent, string name) where T : Component
     {
         T component = new GameObject(name, typeof(T)).GetComponent<T>();
         component.transform.SetParent(parent.transform);
